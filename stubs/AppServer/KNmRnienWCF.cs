@@ -93,9 +93,8 @@ namespace AppServer
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
             Call("AS_GetRecords", ProviderName, Count, Options, CommandText, Params, OwnerData);
-            string[] rows = Rows(ProviderName).Where(row => string.IsNullOrEmpty(CommandText) || row.Contains(CommandText)).ToArray();
-            if (Count != -1)
-                rows = rows.Take(Count).ToArray();
+            IEnumerable<string> matching = Rows(ProviderName).Where(row => string.IsNullOrEmpty(CommandText) || row.Contains(CommandText));
+            string[] rows = (Count == -1 ? matching : matching.Take(Count)).ToArray();
             RecsOut = rows.Length;
             return Encoding.UTF8.GetBytes(string.Join("\n", rows));
         }
@@ -133,9 +132,8 @@ namespace AppServer
 
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
-            Call("Generic", (object)pDataIN);
-            pDataOUT = pDataIN;
-            return pDataIN.Length;
+            string error;
+            return Echo("Generic", pDataIN, out pDataOUT, out error);
         }
 
         public DateTime BuscarFechaServidor()
