@@ -36,7 +36,7 @@ namespace AppServer
         public static ServiceHost Open(string address, string user, string password)
         {
             ServiceHost host = new Host(user, password);
-            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://" + address + "/KNmRnienWCF");
+            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + address + "/KNmRnienWCF");
             host.Open();
             return host;
         }

@@ -44,7 +44,7 @@ namespace KNmRnienBD.Tests
         }
 
         [Fact]
-        public void ProgramLoginRefusesWrongPasswordAndAcceptsRightOne()
+        public void ProgramLoginAcceptsRightPasswordAndRefusesWrongOneOrLostServer()
         {
             object dataOut;
             string error;
@@ -52,6 +52,9 @@ namespace KNmRnienBD.Tests
             Assert.Equal("Usuario o clave inválidos", error);
             Assert.Equal(0, Login("clave", out dataOut, out error));
             Assert.Equal("ana", ((object[])dataOut)[0]);
+            host.Close();
+            Assert.Equal(1, Login("clave", out dataOut, out error));
+            Assert.NotEqual("", error);
         }
 
         [Fact]
