@@ -10,7 +10,7 @@ namespace KNmRnienBD
     [System.Runtime.InteropServices.Guid("9368B8DE-DA06-4111-A521-F318966B9964")]
     public interface IKNmRnien
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string address, string serviceName);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -35,8 +35,8 @@ namespace KNmRnienBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_address;
+        string g_serviceName;
 
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
@@ -44,16 +44,16 @@ namespace KNmRnienBD
         {}
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_address, g_serviceName);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string address, string serviceName)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_address = address;
+            g_serviceName = serviceName;
 
-            com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IAppServerService>(address, serviceName).Channel;
         }
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
