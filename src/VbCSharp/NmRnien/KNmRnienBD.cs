@@ -59,8 +59,7 @@ namespace KNmRnienBD
         {
             try
             {
-                object retorno = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return retorno ?? DBNull.Value;
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
             }
             catch (FaultException e)
             {
@@ -69,14 +68,12 @@ namespace KNmRnienBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object retorno = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return retorno ?? DBNull.Value;
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object retorno = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return retorno ?? DBNull.Value;
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
             }
             catch (Exception e)
             {
@@ -262,9 +259,8 @@ namespace KNmRnienBD
             try
             {
                 g_data_in = p_data_in;
-                object[] p_data_inA = (object[])p_data_in;
                 object[] p_data_outA;
-                int resultado = com.ProgramLogin(p_data_inA, out p_data_outA, out p_txtError);
+                int resultado = com.ProgramLogin((object[])p_data_in, out p_data_outA, out p_txtError);
                 p_data_out = p_data_outA;
                 return resultado;
             }
@@ -374,9 +370,8 @@ namespace KNmRnienBD
         {
             try
             {
-                object[] pArrProgramaA = (object[])pArrPrograma;
                 object[] pDataOUTA;
-                com.BuscarPathProgramaArreglo(pArrProgramaA, pStParams, pStTipUsua, pStCodUsua, out pDataOUTA);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOUTA);
                 pDataOUT = pDataOUTA;
             }
             catch (FaultException e)
@@ -400,9 +395,7 @@ namespace KNmRnienBD
         {
             try
             {
-                object[] pDataINA = (object[])pDataIN;
-                int resultado = com.GenerarRMT(pDataINA);
-                return resultado;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -425,8 +418,7 @@ namespace KNmRnienBD
         {
             try
             {
-                object[] pDataINA = (object[])pDataIN;   
-                com.AsignaEmpresa(pDataINA);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -449,9 +441,8 @@ namespace KNmRnienBD
         {
             try
             {
-                object[] pDataINA = (object[])pDataIN;
                 object[] pDataOUTA;
-                int resultado = com.EjecutarSQL(pDataINA, out pDataOUTA, out pStError);
+                int resultado = com.EjecutarSQL((object[])pDataIN, out pDataOUTA, out pStError);
                 pDataOUT = pDataOUTA;
                 return resultado;
             }
@@ -462,18 +453,16 @@ namespace KNmRnienBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object[] pDataINA = (object[])pDataIN;
                 object[] pDataOUTA;
-                int resultado = com.EjecutarSQL(pDataINA, out pDataOUTA, out pStError);
+                int resultado = com.EjecutarSQL((object[])pDataIN, out pDataOUTA, out pStError);
                 pDataOUT = pDataOUTA;
                 return resultado;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] pDataINA = (object[])pDataIN;
                 object[] pDataOUTA;
-                int resultado = com.EjecutarSQL(pDataINA, out pDataOUTA, out pStError);
+                int resultado = com.EjecutarSQL((object[])pDataIN, out pDataOUTA, out pStError);
                 pDataOUT = pDataOUTA;
                 return resultado;
             }
@@ -486,9 +475,8 @@ namespace KNmRnienBD
         {
             try
             {
-                object[] pDataInA = (object[])pDataIn;
                 object[] pDataOutA;
-                int resultado = com.ValidaIngLey(pDataInA, out pDataOutA, out pStError);
+                int resultado = com.ValidaIngLey((object[])pDataIn, out pDataOutA, out pStError);
                 pDataOut = pDataOutA;
                 return resultado;
             }
@@ -513,9 +501,8 @@ namespace KNmRnienBD
         {
             try
             {
-                object[] pDataInA = (object[])pDataIn;
                 object[] pDataOutA;
-                int resultado = com.CalcuValor(pDataInA, out pDataOutA, out pStError);
+                int resultado = com.CalcuValor((object[])pDataIn, out pDataOutA, out pStError);
                 pDataOut = pDataOutA;
                 return resultado;
             }
@@ -540,9 +527,8 @@ namespace KNmRnienBD
         {
             try
             {
-                object[] pDataInA = (object[])pDataIn;
                 object[] pDataOutA;
-                int resultado = com.ExecRemoteFunction(FunctionName, pDataInA, out pDataOutA, out pStError);
+                int resultado = com.ExecRemoteFunction(FunctionName, (object[])pDataIn, out pDataOutA, out pStError);
                 pDataOut = pDataOutA;
                 return resultado;
             }
@@ -567,9 +553,8 @@ namespace KNmRnienBD
         {
             try
             {
-                object[] pDataInA = (object[])pDataIn;
                 object[] pDataOutA;
-                int resultado = com.GenerarReporte(pDataInA, out pDataOutA, out pStError);
+                int resultado = com.GenerarReporte((object[])pDataIn, out pDataOutA, out pStError);
                 pDataOut = pDataOutA;
                 return resultado;
             }

@@ -8,8 +8,7 @@ namespace KactusDiscovery
 
         public ServiceWrapper(string address, string serviceName)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + address + "/" + serviceName);
-            Channel = factory.CreateChannel();
+            Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + address + "/" + serviceName).CreateChannel();
         }
     }
 }
